@@ -809,4 +809,11 @@ namespace WBDownload
             set;
         }
     }
+
+    public enum ProgressCode
+    {
+        UPDATE_STATUS = 0,
+        UPDATE_PROGRESS = 1,
+        UPDATE_NODE = 2
+    }
 }
