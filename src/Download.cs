@@ -203,7 +203,7 @@ namespace WBDownload
 
         private static bool IsInsideFolder(String folder, String path)
         {
-            String basePath = Path.GetFullPath(folder).TrimEnd('\\') + "\\";
+            String basePath = Path.GetFullPath(folder).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
             return Path.GetFullPath(path).StartsWith(basePath, StringComparison.OrdinalIgnoreCase);
         }
 
@@ -693,7 +693,8 @@ namespace WBDownload
                     byte[] buffer = new byte[1024];
                     int bytesRead = stream.Read(buffer, 0, buffer.Length);
 
-                    while (bytesRead > 0)
+                    // a cancel stops a large file too
+                    while (bytesRead > 0 && !this.Worker.CancellationPending)
                     {
                         fs.Write(buffer, 0, bytesRead);
 
@@ -708,6 +709,8 @@ namespace WBDownload
                     response.Close();
                     stream.Close();
                     fs.Close();
+                    if (bytesRead > 0)
+                        return false;
 
                     // update the nodes icon status to reflect that this file has been updated
                     this.Worker.ReportProgress((int)ProgressCode.UPDATE_NODE, ptn);

@@ -30,6 +30,7 @@ namespace WBDownload
         private BackgroundWorker Worker { get; set; }
         private Dictionary<string, TreeNode> Nodes { get; set; }
         private string CurrentFolder;
+        private string Message;
         private TreeNode CurrentNode;
         private Download.CompareType VersionCompare { get; set; }
         private ContextMenuStrip ctxFolder { get; set; }
@@ -139,8 +140,8 @@ namespace WBDownload
             }
             if (!ok)
             {
-                // This runs on the worker thread and sets a UI control directly.
-                lblStatus.Text = uri + " is not a valid winbuilder project";
+                // Handed on as the result: the "Done" at the end of the work would hide the status.
+                Message = uri + " is not a valid winbuilder project";
                 return;
             }
 
@@ -160,6 +161,7 @@ namespace WBDownload
 
             foreach (TreeNode projects in Projects)
                 GetUpdatesDotIni(projects);
+            e.Result = Message;
         }
 
         private void ProcessSection(TreeNode node, string Section)
@@ -344,7 +346,10 @@ namespace WBDownload
                     frmProjects.GetChecked(file, fi.FullName, VersionCompare);
                 }
                 else
-                    file.Checked = true;
+                {
+                    file.Checked = tagf.DownLoadLevel <= (int)frmProjects.DownloadLevel;
+                    frmProjects.GetChecked(file);
+                }
             }
         }
 

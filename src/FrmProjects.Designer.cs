@@ -142,6 +142,7 @@ namespace WBDownload
             this.tvProjects.TabIndex = 0;
             this.tvProjects.AfterSelect += new System.Windows.Forms.TreeViewEventHandler(this.tvProjects_AfterSelect);
             this.tvProjects.NodeMouseClick += new System.Windows.Forms.TreeNodeMouseClickEventHandler(this.tvProjects_NodeMouseClick);
+            this.tvProjects.MouseDown += new System.Windows.Forms.MouseEventHandler(this.tvProjects_MouseDown);
             // 
             // lblCertificate
             // 

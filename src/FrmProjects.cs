@@ -18,7 +18,7 @@ namespace WBDownload
 {
     public partial class frmProjects : Form
     {
-        private static Download.LevelType DownloadLevel = Download.LevelType.Complete;
+        internal static Download.LevelType DownloadLevel = Download.LevelType.Complete;
         bool DownLoading;
         public enum CertStatus
         {
@@ -173,6 +173,14 @@ namespace WBDownload
                 return;
             this.SelectedNode = e.Node;
             this.tvProjects.SelectedNode = e.Node;
+        }
+
+        // Mono opens a node's context menu before it raises NodeMouseClick: take the node at mouse down.
+        private void tvProjects_MouseDown(object sender, MouseEventArgs e)
+        {
+            TreeNode node = this.tvProjects.GetNodeAt(e.Location);
+            if (node != null)
+                tvProjects_NodeMouseClick(sender, new TreeNodeMouseClickEventArgs(node, e.Button, e.Clicks, e.X, e.Y));
         }
 
         public void GetWinbuilderIni(object sender, DoWorkEventArgs e)
@@ -1058,6 +1066,8 @@ namespace WBDownload
         private void bwDownloadUpdatesIni_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             bwUpload_RunWorkerCompleted(sender, e);
+            if (e.Error == null && e.Result != null)
+                this.lblStatus.Text = (string)e.Result;
             ImportSavedLinks();
             ImportSavedFolders();
         }
@@ -1250,7 +1260,7 @@ namespace WBDownload
                     selected.Append(ui.URL);
                 }
             }
-            IniFile ini = new IniFile(Path.Combine(Environment.CurrentDirectory,"winbuilder.ini"));
+            IniFile ini = new IniFile(Path.Combine(Environment.CurrentDirectory,"WinBuilder.ini"));
             ini.IniWriteValue("Main", "WebServer",projects.ToString());
             ini.IniWriteValue("Main", "WebServer_Selected",selected.ToString());
         }
@@ -1410,8 +1420,11 @@ namespace WBDownload
             if (of.ShowDialog() != System.Windows.Forms.DialogResult.OK)
                 return;
 
-            foreach (string fi in of.FileNames)
+            // Mono's dialogs join paths with '/', the node paths with '\'
+            path = path.Replace('/', '\\');
+            foreach (string name in of.FileNames)
             {
+                string fi = name.Replace('/', '\\');
                 if (!fi.ToLower().StartsWith((path+"\\").ToLower()))
                 {
                     this.lblStatus.Text = "Invalid path selected";
@@ -1445,12 +1458,15 @@ namespace WBDownload
             if (of.ShowDialog(this) != System.Windows.Forms.DialogResult.OK)
                 return;
 
-            if (!of.SelectedPath.StartsWith(path, StringComparison.CurrentCultureIgnoreCase))
+            // Mono's dialogs join paths with '/', the node paths with '\'
+            path = path.Replace('/', '\\');
+            string selected = of.SelectedPath.Replace('/', '\\');
+            if (!selected.StartsWith(path, StringComparison.CurrentCultureIgnoreCase))
             {
                 this.lblStatus.Text = "Invalid path selected";
                 return;
             }
-            string NodePath = of.SelectedPath.Substring(path.Length + 1);
+            string NodePath = selected.Substring(path.Length + 1);
             string[] NodePaths=NodePath.Split('\\');
             TreeNode tn = this.SelectedNode;
             foreach (string p in NodePaths)
@@ -1486,7 +1502,7 @@ namespace WBDownload
             }
             
             DirectoryInfo sf = new DirectoryInfo(fb.SelectedPath);
-            if (string.Compare(Current, sf.Parent.FullName,true)!=0)
+            if (string.Compare(Current.Replace('/', '\\'), sf.Parent.FullName.Replace('/', '\\'), true) != 0)
                 (this.SelectedNode.Tag as UpdatesFolder).LocalFolder = fb.SelectedPath;
             else
                 (this.SelectedNode.Tag as UpdatesFolder).LocalFolder = sf.Name;
@@ -1531,7 +1547,7 @@ namespace WBDownload
                                 GetChecked(fldr, GetNodePath(fldr), CompareType);
                             else
                             {
-                                fldr.Checked = true;
+                                fldr.Checked = (fldr.Tag as UpdatesFile).DownLoadLevel <= (int)DownloadLevel;
                                 GetChecked(fldr);
                             }
                             check |= fldr.Checked;

@@ -439,9 +439,10 @@ namespace WBDownload
           // which the Length > 1 check guarantees.
           fileName = yetAnotherTreeNode[yetAnotherTreeNode.Length - 1];
         }
-        // di and CurDir still refer to the original node's folder, so for nested names the
-        // FileInfo and Path below are built from that folder plus only the last segment.
+        // The file lies in the last folder: its size, MD5 and web Path are taken from there.
         cnode = treenextnode;
+        CurDir = GetFolderPath(cnode);
+        di = new System.IO.DirectoryInfo(System.Environment.CurrentDirectory + "\\Projects\\" + CurDir);
       }
 
       if (!cnode.Nodes.ContainsKey(fileName.ToLower()))

@@ -835,8 +835,8 @@ namespace WBDownload
                {
                   XmlDeclaration xmldecl;
 
-                  // The fresh document has only a declaration and an empty Settings root. A
-                  // per-machine element is created later, by SetValue.
+                  // The fresh document has only a declaration and an empty Settings root; the
+                  // per-machine element is added below.
                   xmldecl = m_SettingsXML.CreateXmlDeclaration("1.0", "utf-8", string.Empty);
                   m_SettingsXML.AppendChild(xmldecl);
                   XmlNode node = null;
@@ -847,6 +847,9 @@ namespace WBDownload
                finally
                {
                }
+               // FTP, link and folder edits need this machine's element before any save.
+               if (m_SettingsXML.SelectSingleNode(RootName(false)) == null)
+                  m_SettingsXML.SelectSingleNode(SETTINGSROOT).AppendChild(m_SettingsXML.CreateElement(Environment.MachineName));
             }
             return m_SettingsXML;
          }
