@@ -1204,11 +1204,26 @@ namespace WBDownload
         {
             FTPProperties fp = new FTPProperties();
             fp.Website = (this.SelectedNode.Tag as UpdatesInfo).URL;
+            // stored under the project URL up to its first '/', where Upload looks them up
+            string site = fp.Website.Split('/')[0];
+            PortableSettingsProvider provider = PortableSettingsProvider.Provider();
+            if (provider.AreFtpPropertiesSet(site, false))
+            {
+                PortableSettingsProvider.FtpElement stored = provider.GetFTPProperties(site, false);
+                fp.URL = stored.FtpWebsite;
+                fp.Path = stored.Path;
+                fp.Username = stored.Username;
+                fp.Password = stored.Password;
+            }
             if (fp.ShowDialog(this) == System.Windows.Forms.DialogResult.Cancel)
                 return;
             if (fp.URL.Length == 0)
                 return;
-            
+            PortableSettingsProvider.FtpElement ftp = provider.GetFTPProperties(site, false);
+            ftp.FtpWebsite = fp.URL;
+            ftp.Path = fp.Path;
+            ftp.Username = fp.Username;
+            ftp.Password = fp.Password;
         }
 
         private void uploadFolderToolStripMenuItem_Click(object sender, EventArgs e)
