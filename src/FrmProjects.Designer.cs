@@ -47,6 +47,7 @@ namespace WBDownload
             this.toolStripSeparator4 = new System.Windows.Forms.ToolStripSeparator();
             this.setFTPPropertiesToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.removeProjectToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.deleteSavedLinksToolStripMenuItem1 = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripSeparator11 = new System.Windows.Forms.ToolStripSeparator();
             this.createFolderToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.ctxFolder = new System.Windows.Forms.ContextMenuStrip(this.components);
@@ -66,6 +67,10 @@ namespace WBDownload
             this.certifyScriptsToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.certify3ScriptsToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.removeCertificationToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.toolStripSeparator7 = new System.Windows.Forms.ToolStripSeparator();
+            this.setAsSourceToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.linkSourceToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.linkSourceAsChildToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.ctxFile = new System.Windows.Forms.ContextMenuStrip(this.components);
             this.downloadToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.downloadAsToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
@@ -77,11 +82,14 @@ namespace WBDownload
             this.certifyScriptToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.certify3ScriptToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.removeCertificationToolStripMenuItem1 = new System.Windows.Forms.ToolStripMenuItem();
+            this.toolStripSeparator9 = new System.Windows.Forms.ToolStripSeparator();
+            this.setAsSourceToolStripMenuItem1 = new System.Windows.Forms.ToolStripMenuItem();
             this.bwDownload = new System.ComponentModel.BackgroundWorker();
             this.bwUpload = new System.ComponentModel.BackgroundWorker();
             this.ctxProjects = new System.Windows.Forms.ContextMenuStrip(this.components);
             this.addNewServerToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.saveWinbuilderiniToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.deleteSavedLinksToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.ctxLink = new System.Windows.Forms.ContextMenuStrip(this.components);
             this.downloadToolStripMenuItem1 = new System.Windows.Forms.ToolStripMenuItem();
             this.downloadAsToolStripMenuItem1 = new System.Windows.Forms.ToolStripMenuItem();
@@ -366,6 +374,7 @@ namespace WBDownload
             this.toolStripSeparator4,
             this.setFTPPropertiesToolStripMenuItem,
             this.removeProjectToolStripMenuItem,
+            this.deleteSavedLinksToolStripMenuItem1,
             this.toolStripSeparator11,
             this.createFolderToolStripMenuItem});
             this.ctxProject.Name = "ctxProject";
@@ -431,6 +440,13 @@ namespace WBDownload
             this.removeProjectToolStripMenuItem.Text = "Remove Project";
             this.removeProjectToolStripMenuItem.Click += new System.EventHandler(this.removeProjectToolStripMenuItem_Click);
             // 
+            // deleteSavedLinksToolStripMenuItem1
+            // 
+            this.deleteSavedLinksToolStripMenuItem1.Name = "deleteSavedLinksToolStripMenuItem1";
+            this.deleteSavedLinksToolStripMenuItem1.Size = new System.Drawing.Size(190, 22);
+            this.deleteSavedLinksToolStripMenuItem1.Text = "Delete Saved Links";
+            this.deleteSavedLinksToolStripMenuItem1.Click += new System.EventHandler(this.deleteSavedLinksToolStripMenuItem1_Click);
+            // 
             // toolStripSeparator11
             // 
             this.toolStripSeparator11.Name = "toolStripSeparator11";
@@ -461,7 +477,11 @@ namespace WBDownload
             this.toolStripSeparator6,
             this.certifyScriptsToolStripMenuItem,
             this.certify3ScriptsToolStripMenuItem,
-            this.removeCertificationToolStripMenuItem});
+            this.removeCertificationToolStripMenuItem,
+            this.toolStripSeparator7,
+            this.setAsSourceToolStripMenuItem,
+            this.linkSourceToolStripMenuItem,
+            this.linkSourceAsChildToolStripMenuItem});
             this.ctxFolder.Name = "ctxFolder";
             this.ctxFolder.Size = new System.Drawing.Size(193, 308);
             this.ctxFolder.Opening += new System.ComponentModel.CancelEventHandler(this.ctxFolder_Opening);
@@ -572,6 +592,32 @@ namespace WBDownload
             this.removeCertificationToolStripMenuItem.Text = "Remove Certification";
             this.removeCertificationToolStripMenuItem.Click += new System.EventHandler(this.removeCertificationToolStripMenuItem_Click);
             // 
+            // toolStripSeparator7
+            // 
+            this.toolStripSeparator7.Name = "toolStripSeparator7";
+            this.toolStripSeparator7.Size = new System.Drawing.Size(189, 6);
+            // 
+            // setAsSourceToolStripMenuItem
+            // 
+            this.setAsSourceToolStripMenuItem.Name = "setAsSourceToolStripMenuItem";
+            this.setAsSourceToolStripMenuItem.Size = new System.Drawing.Size(192, 22);
+            this.setAsSourceToolStripMenuItem.Text = "Set As Source";
+            this.setAsSourceToolStripMenuItem.Click += new System.EventHandler(this.setAsSourceToolStripMenuItem_Click);
+            // 
+            // linkSourceToolStripMenuItem
+            // 
+            this.linkSourceToolStripMenuItem.Name = "linkSourceToolStripMenuItem";
+            this.linkSourceToolStripMenuItem.Size = new System.Drawing.Size(192, 22);
+            this.linkSourceToolStripMenuItem.Text = "Link Source";
+            this.linkSourceToolStripMenuItem.Click += new System.EventHandler(this.linkSourceToolStripMenuItem_Click);
+            // 
+            // linkSourceAsChildToolStripMenuItem
+            // 
+            this.linkSourceAsChildToolStripMenuItem.Name = "linkSourceAsChildToolStripMenuItem";
+            this.linkSourceAsChildToolStripMenuItem.Size = new System.Drawing.Size(192, 22);
+            this.linkSourceAsChildToolStripMenuItem.Text = "Link Source As Child";
+            this.linkSourceAsChildToolStripMenuItem.Click += new System.EventHandler(this.linkSourceAsChildToolStripMenuItem_Click);
+            // 
             // ctxFile
             // 
             this.ctxFile.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
@@ -584,7 +630,9 @@ namespace WBDownload
             this.toolStripSeparator10,
             this.certifyScriptToolStripMenuItem,
             this.certify3ScriptToolStripMenuItem,
-            this.removeCertificationToolStripMenuItem1});
+            this.removeCertificationToolStripMenuItem1,
+            this.toolStripSeparator9,
+            this.setAsSourceToolStripMenuItem1});
             this.ctxFile.Name = "ctxFile";
             this.ctxFile.Size = new System.Drawing.Size(186, 192);
             this.ctxFile.Opening += new System.ComponentModel.CancelEventHandler(this.ctxFile_Opening);
@@ -655,6 +703,18 @@ namespace WBDownload
             this.removeCertificationToolStripMenuItem1.Text = "Remove Certification";
             this.removeCertificationToolStripMenuItem1.Click += new System.EventHandler(this.removeCertificationToolStripMenuItem_Click);
             // 
+            // toolStripSeparator9
+            // 
+            this.toolStripSeparator9.Name = "toolStripSeparator9";
+            this.toolStripSeparator9.Size = new System.Drawing.Size(182, 6);
+            // 
+            // setAsSourceToolStripMenuItem1
+            // 
+            this.setAsSourceToolStripMenuItem1.Name = "setAsSourceToolStripMenuItem1";
+            this.setAsSourceToolStripMenuItem1.Size = new System.Drawing.Size(185, 22);
+            this.setAsSourceToolStripMenuItem1.Text = "Set As Source";
+            this.setAsSourceToolStripMenuItem1.Click += new System.EventHandler(this.setAsSourceToolStripMenuItem_Click);
+            // 
             // bwDownload
             // 
             this.bwDownload.WorkerReportsProgress = true;
@@ -675,7 +735,8 @@ namespace WBDownload
             // 
             this.ctxProjects.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.addNewServerToolStripMenuItem,
-            this.saveWinbuilderiniToolStripMenuItem});
+            this.saveWinbuilderiniToolStripMenuItem,
+            this.deleteSavedLinksToolStripMenuItem});
             this.ctxProjects.Name = "ctxProjects";
             this.ctxProjects.Size = new System.Drawing.Size(176, 48);
             // 
@@ -692,6 +753,13 @@ namespace WBDownload
             this.saveWinbuilderiniToolStripMenuItem.Size = new System.Drawing.Size(175, 22);
             this.saveWinbuilderiniToolStripMenuItem.Text = "Save Winbuilder.ini";
             this.saveWinbuilderiniToolStripMenuItem.Click += new System.EventHandler(this.saveWinbuilderiniToolStripMenuItem_Click);
+            // 
+            // deleteSavedLinksToolStripMenuItem
+            // 
+            this.deleteSavedLinksToolStripMenuItem.Name = "deleteSavedLinksToolStripMenuItem";
+            this.deleteSavedLinksToolStripMenuItem.Size = new System.Drawing.Size(175, 22);
+            this.deleteSavedLinksToolStripMenuItem.Text = "Delete Saved Links";
+            this.deleteSavedLinksToolStripMenuItem.Click += new System.EventHandler(this.deleteSavedLinksToolStripMenuItem_Click);
             // 
             // ctxLink
             // 
@@ -855,5 +923,13 @@ namespace WBDownload
         private System.Windows.Forms.ToolStripMenuItem certify3ScriptToolStripMenuItem;
         private System.Windows.Forms.CheckBox chkPreserveState;
         private System.Windows.Forms.ToolStripMenuItem downloadExactToolStripMenuItem;
+        private System.Windows.Forms.ToolStripSeparator toolStripSeparator7;
+        private System.Windows.Forms.ToolStripMenuItem setAsSourceToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem linkSourceToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem linkSourceAsChildToolStripMenuItem;
+        private System.Windows.Forms.ToolStripSeparator toolStripSeparator9;
+        private System.Windows.Forms.ToolStripMenuItem setAsSourceToolStripMenuItem1;
+        private System.Windows.Forms.ToolStripMenuItem deleteSavedLinksToolStripMenuItem1;
+        private System.Windows.Forms.ToolStripMenuItem deleteSavedLinksToolStripMenuItem;
     }
 }

@@ -333,7 +333,7 @@ namespace WBDownload
             UpdatesLink ul = tn.Tag as UpdatesLink;
             string[] Path = ul.SourcePath.Split('\\');
             TreeNode ntn = null;
-            TreeNodeCollection nodes = this.SourceProject.Nodes;
+            TreeNodeCollection nodes = ul.SourceProject.Nodes;
             foreach (string p in Path)
             {
                 TreeNode[] tns = nodes.Find(p,false);
@@ -624,7 +624,10 @@ namespace WBDownload
 
         private void EnableLinkActions()
         {
-
+            if (this.DownLoading)
+                return;
+            linkSourceToolStripMenuItem.Enabled = this.SourceNode != null;
+            linkSourceAsChildToolStripMenuItem.Enabled = this.SourceNode != null;
         }
 
         private void EnableCertificateActions()
@@ -712,9 +715,8 @@ namespace WBDownload
             if (updated.Count == 0)
                 return;
             this.ClearSource();
-            updated[0].Nodes.Clear();
             DownloadUpdatesIni DUI = null;
-            for (int i = 0; i < updated.Count - 1; i++)
+            for (int i = 0; i < updated.Count; i++)
             {
                 if (updated[i].Nodes.Count != 0)
                 {
@@ -755,7 +757,7 @@ namespace WBDownload
                             continue;
                         foreach (PortableSettingsProvider.SourceFolder sf in ss.SourceFolders)
                         {
-                            TreeNode en = PortableSettingsProvider.FindNodeByPath(sn, sf.Folder);
+                            TreeNode en = sf.Folder.Length == 0 ? sn : PortableSettingsProvider.FindNodeByPath(sn, sf.Folder);
                             if (en == null)
                             {
                                 continue;
@@ -765,9 +767,9 @@ namespace WBDownload
                                 AddFile = false;
                             if (AddFile)
                             {
-                                if (string.Compare(fn.Name, tf.Folder, true) != 0)
+                                if (string.Compare(GetNodeRelativePath(fn), tf.Folder, true) != 0)
                                 {
-                                    string subfolder = tf.Folder.Substring(fn.Name.Length+1);
+                                    string subfolder = tf.Folder.Substring(GetNodeRelativePath(fn).Length+1);
                                     if (subfolder.Contains("\\"))
                                         continue;
                                     TreeNode sub = new TreeNode(subfolder);
@@ -792,7 +794,9 @@ namespace WBDownload
                             {
                                 foreach (string f in sf.Files)
                                 {
-                                    CreateFileLink(fn, sn, en);
+                                    TreeNode file = PortableSettingsProvider.FindNodeByPath(en, f);
+                                    if (file != null && !sf.Excludes.Exists(se => string.Compare(se.Name, f, true) == 0))
+                                        CreateFileLink(fn, sn, file);
                                 }
                             }
                         }
@@ -942,6 +946,7 @@ namespace WBDownload
         {
             PortableSettingsProvider p = PortableSettingsProvider.Provider();
             p.DeleteSavedLinks(this.SelectedNode, false);
+            (this.SelectedNode.Tag as UpdatesInfo).Links = null;
             List<TreeNode> updated = new List<TreeNode>();
             updated.Add(this.SelectedNode);
             ResetLinks(updated);

@@ -572,9 +572,10 @@ namespace WBDownload
             attr = SettingsXML.CreateElement(EXCLUDE_FOLDER_NODE);
          attr.Attributes.Append(SettingsXML.CreateAttribute("name"));
          // The exclusion is stored relative to the link folder. For link "Docs" and source
-         // "Docs\Old\a.txt", it skips 4 + 1 characters and stores "Old\a.txt".
+         // "Docs\Old\a.txt", it skips 4 + 1 characters and stores "Old\a.txt"; for the project root
+         // (an empty name) nothing is skipped.
          int LinkLen = SourceLink.Attributes["name"].Value.Length;
-         attr.Attributes["name"].Value = frmProjects.GetNodeRelativePath(Source).Substring(LinkLen + 1);
+         attr.Attributes["name"].Value = frmProjects.GetNodeRelativePath(Source).Substring(LinkLen == 0 ? 0 : LinkLen + 1);
          Excludes.AppendChild(attr);
       }
 
