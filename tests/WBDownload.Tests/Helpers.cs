@@ -145,8 +145,6 @@ namespace WBDownload.Tests
         {
             SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             Environment.CurrentDirectory = folder;
-            if (!File.Exists("pscCert.dll"))
-                File.WriteAllBytes("pscCert.dll", WBDownload.Properties.Resources.pscCert);
             frmProjects form = new frmProjects();
             form.Show();
             WaitIdle(form);
