@@ -11,9 +11,19 @@ using Xunit;
 
 namespace WBDownload.Tests
 {
-    public class UploadTests
+    public class UploadTests : IDisposable
     {
         private const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic;
+
+        /// <summary>
+        /// The FTP properties set here leave the settings: the other tests' servers are named
+        /// "127.0.0.1:port", which is no XML name once an ftp element exists.
+        /// </summary>
+        public void Dispose()
+        {
+            File.Delete(Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "WBDownload.settings"));
+            typeof(PortableSettingsProvider).GetField("m_SettingsXML", Any).SetValue(null, null);
+        }
 
         /// <summary>
         /// A project that is not served: its tree is made from the local files by Add New Files.
