@@ -239,7 +239,7 @@ namespace WBDownload
                 Close();
                 return;
             }
-            LoadProjects("winbuilder.ini");
+            LoadProjects("WinBuilder.ini");
         }
 
         void RequestDownloadUpdatesIni(DownloadUpdatesIni download)

@@ -197,9 +197,10 @@ namespace WBDownload.Tests
 
         /// <summary>
         /// Answers the next dialog and presses its OK: texts go into the editable text boxes in
-        /// turn, or become the file name or folder of Mono's file and folder dialogs.
+        /// turn, or become the file name or folder of Mono's file and folder dialogs. Disposing the
+        /// timer stops waiting for a dialog.
         /// </summary>
-        public static void Answer(params string[] texts)
+        public static System.Windows.Forms.Timer Answer(params string[] texts)
         {
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
             timer.Tick += delegate
@@ -227,6 +228,7 @@ namespace WBDownload.Tests
                 }
             };
             timer.Start();
+            return timer;
         }
 
         private static List<Control> Controls(Control parent)

@@ -1,4 +1,7 @@
+using System;
 using System.IO;
+using System.Threading;
+using System.Windows.Forms;
 using Xunit;
 
 namespace WBDownload.Tests
@@ -26,6 +29,28 @@ namespace WBDownload.Tests
                     Assert.False(nodes[1].Checked);
                     Assert.Empty(nodes[1].Nodes);
                     Assert.True(Directory.Exists(Path.Combine(folder, "Projects")));
+                }
+            }
+        }
+
+        [Fact]
+        public void FirstStartWithoutIniReadsTheWinBuilderIniItsDownloadLeaves()
+        {
+            using (WebServer web = new WebServer())
+            {
+                string a = web.Project("a", "Alpha", "new.txt", "new");
+                string b = web.Project("b", "Beta", "b.txt", "b");
+                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                Environment.CurrentDirectory = WebServer.TempFolder();
+                using (frmProjects form = new frmProjects())
+                {
+                    // The catalog can't be reached here: the file is put where its download leaves it.
+                    File.Copy(Path.Combine(WebServer.Folder(new[] { a, b }, 1), "WinBuilder.ini"), "WinBuilder.ini");
+                    form.Show();
+                    using (Ui.Answer())
+                        Ui.WaitIdle(form);
+                    Assert.Equal(new[] { a + "(Alpha)", b }, new[] { Ui.Tree(form).Nodes[0].Text, Ui.Tree(form).Nodes[1].Text });
+                    Assert.Equal("new.txt", Ui.Tree(form).Nodes[0].Nodes[0].Text);
                 }
             }
         }
