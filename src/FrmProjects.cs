@@ -786,7 +786,7 @@ namespace WBDownload
                                 foreach (PortableSettingsProvider.SourceExclude se in sf.Excludes)
                                 {
                                     TreeNode te = PortableSettingsProvider.FindNodeByPath(tn, tf.Folder + "\\" + se.Name);
-                                    if (te != null)
+                                    if (te != null && string.Compare(GetNodeRelativePath(te), tf.Folder + "\\" + se.Name, true) == 0)
                                         te.Parent.Nodes.Remove(te);
                                 }
                             }
@@ -795,7 +795,7 @@ namespace WBDownload
                                 foreach (string f in sf.Files)
                                 {
                                     TreeNode file = PortableSettingsProvider.FindNodeByPath(en, f);
-                                    if (file != null && !sf.Excludes.Exists(se => string.Compare(se.Name, f, true) == 0))
+                                    if (file != null && !sf.Excludes.Exists(se => string.Compare(se.Name, f, true) == 0) && IsContainsChild(fn, file) == null)
                                         CreateFileLink(fn, sn, file);
                                 }
                             }
@@ -1297,7 +1297,7 @@ namespace WBDownload
                 {
                     foreach (PortableSettingsProvider.SourceLink ss in tf.SourceProjects)
                     {
-                        if (ss.Website.GetHashCode() == this.SelectedNode.GetHashCode())
+                        if (ss.Website != null && ss.Website.GetHashCode() == this.SelectedNode.GetHashCode())
                         {
                             updated.Add(tn);
                         }

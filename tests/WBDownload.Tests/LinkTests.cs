@@ -67,5 +67,46 @@ namespace WBDownload.Tests
                     Assert.Equal("Deep(x.txt) d.txt", Tree(Ui.Node(form, b, "Docs")));
             }
         }
+
+        [Fact]
+        public void ReadingTheSourceAgainAndAnExcludedFileLeavingItKeepEachLinkOnce()
+        {
+            using (WebServer web = new WebServer())
+            {
+                string a, b, folder;
+                const string linked = "Deep(Sub(s.txt@) a.txt@ x.txt) Lib(f.txt@) d.txt f.txt@";
+                using (frmProjects form = StartWithLinks(web, out a, out b, out folder))
+                {
+                    Ui.Menu(form, "refreshToolStripMenuItem_Click", Ui.Node(form, a));
+                    Ui.Menu(form, "refreshToolStripMenuItem_Click", Ui.Node(form, a));
+                    Assert.Equal(linked, Tree(Ui.Node(form, b, "Docs")));
+                    Ui.Menu(form, "deleteFolderToolStripMenuItem_Click", Ui.Node(form, b, "Docs", "Deep", "a.txt"));
+                }
+                web.Project("a", "A", "Apps/Sub/s.txt", "s", "Lib/f.txt", "f");
+                using (frmProjects form = Ui.Start(folder))
+                    Assert.Equal(linked.Replace(" a.txt@", ""), Tree(Ui.Node(form, b, "Docs")));
+            }
+        }
+
+        [Fact]
+        public void RemoveProjectSkipsLinksWhoseSourceIsAlreadyRemoved()
+        {
+            using (WebServer web = new WebServer())
+            {
+                string a = web.Project("a", "A", "Lib/f.txt", "f") + "(A)";
+                string b = web.Project("b", "B", "Docs/d.txt", "d") + "(B)";
+                string c = web.Project("c", "C", "c.txt", "c") + "(C)";
+                string folder = WebServer.Folder(new[] { a.Replace("(A)", ""), b.Replace("(B)", ""), c.Replace("(C)", "") }, 3);
+                using (frmProjects form = Ui.Start(folder))
+                {
+                    Ui.Menu(form, "setAsSourceToolStripMenuItem_Click", Ui.Node(form, a, "Lib", "f.txt"));
+                    Ui.Menu(form, "linkSourceToolStripMenuItem_Click", Ui.Node(form, b, "Docs"));
+                    Ui.Menu(form, "removeProjectToolStripMenuItem_Click", Ui.Node(form, a));
+                    Ui.Menu(form, "removeProjectToolStripMenuItem_Click", Ui.Node(form, c));
+                    Assert.Equal(new[] { b }, Ui.Tree(form).Nodes.Cast<TreeNode>().Select(n => n.Text));
+                    Assert.Equal("Docs(d.txt)", Tree(Ui.Node(form, b)));
+                }
+            }
+        }
     }
 }
