@@ -213,11 +213,8 @@ namespace WBDownload
           }
           else
           { // it's a simple file
-            // Plain files with a stored size of 0 get no size field and end right after the hash.
-            if (current.FileSize != 0)
-            {
-              sw.Write(",#" + realSize.ToString());
-            }
+            // Plain files always carry the size field, "#0" for an empty one.
+            sw.Write(",#" + realSize.ToString());
           }
           sw.WriteLine("");
         }

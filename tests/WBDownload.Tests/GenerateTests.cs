@@ -27,7 +27,7 @@ namespace WBDownload.Tests
             using (WebServer web = new WebServer())
             {
                 string p = web.Project("p", "Demo", "a.txt", "a", "Apps/b.script", "[Main]\r\nTitle=B\r\nVersion=1.0\r\nDownload_Level=1\r\n",
-                    "Apps/Tools/c.txt", "c");
+                    "Apps/Tools/0.txt", "", "Apps/Tools/c.txt", "c");
                 web.Put("p/updates.ini", File.ReadAllText(Path.Combine(web.Root, "p", "updates.ini")).Replace(",B,Desc,", ",My#$stitle#$c#$p#$q,Desc,"));
                 string folder = WebServer.Folder(new[] { p, web.Host + "/g" }, 1);
 
@@ -51,6 +51,7 @@ namespace WBDownload.Tests
                     Assert.Equal("Demo", ((UpdatesInfo)again.Tag).Title);
                     Assert.Equal("My title,%\"", ((UpdatesFile)Ui.Node(form, again.Text, "Apps", "b.script").Tag).Title);
                     Assert.Equal(Dump(project), Dump(again));
+                    Assert.Equal(0, ((UpdatesFile)Ui.Node(form, again.Text, "Apps", "Tools", "0.txt").Tag).FileSize);
                 }
             }
         }
