@@ -153,7 +153,8 @@ namespace WBDownload
         public void Start(object bw, DoWorkEventArgs e)
         {
             Worker = bw as BackgroundWorker;
-            Nodes = new Dictionary<string, TreeNode>();
+            // Section and folder lines name a folder without regard to letter case.
+            Nodes = new Dictionary<string, TreeNode>(StringComparer.OrdinalIgnoreCase);
 
             // The handler is added on each Start, so a second run on the same instance handles
             // every report twice.
@@ -175,6 +176,7 @@ namespace WBDownload
                 // CurrentNode.
                 case "info": LineHandler = ProcessInfoLine; return;                         // we have info
                 default:
+                    LineHandler = IgnoreLine;                   // another section: its lines are no files
                     return;
             }
 
@@ -199,8 +201,9 @@ namespace WBDownload
             }
 
             // The folder must already be in Nodes from an earlier "folder" line, otherwise the
-            // indexer throws KeyNotFoundException.
-            CurrentNode = Nodes[CurrentFolder];
+            // section's lines are ignored.
+            if (!Nodes.TryGetValue(CurrentFolder, out CurrentNode))
+                LineHandler = IgnoreLine;
         }
 
         private void ProcessInfoLine(TreeNode node, string line)
@@ -392,7 +395,8 @@ namespace WBDownload
                 Project p = e.UserState as Project;
 
                 // Sections and lines are handled in file order, so folder lines must come before
-                // the section that opens that folder.
+                // the section that opens that folder; lines before the first section are ignored.
+                LineHandler = IgnoreLine;
                 foreach (string line in p.Lines)             // process the updates.ini file
                 {
                     string trimmed = line.Trim();

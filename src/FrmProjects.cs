@@ -272,6 +272,8 @@ namespace WBDownload
                 {
                     sb.Append(line.Substring(startpos, pos - startpos));
                 }
+                if (pos + 2 >= line.Length)
+                    return sb.Append(line.Substring(pos)).ToString();
                 string escp = line.Substring(pos + 2, 1);
                 switch (escp)
                 {

@@ -13,11 +13,12 @@ namespace WBDownload.Tests
         {
             using (WebServer web = new WebServer())
             {
-                web.Put("p/updates.ini", "; a comment\r\n[INFO]\r\nTitle=Demo\r\nVersion=3.1\r\nWebsite=http://example.org\r\n\r\n" +
+                // before any section, another section, a folder not declared and one in other letter case
+                web.Put("p/updates.ini", " \r\nx=1\r\n; a comment\r\n[INFO]\r\nTitle=Demo\r\nVersion=3.1\r\nWebsite=http://example.org\r\n\r\n" +
                     "[Updates]\r\nApps=folder\r\n..\\Out=folder\r\nplain.txt=plain.txt,abc,S12\r\n..\\up.txt=up.txt,abc,S1\r\n" +
-                    "[Updates\\Apps]\r\nApps\\Tools=folder\r\n" +
+                    "[Other]\r\nkey=value\r\n[Updates\\Apps]\r\nApps\\Tools=folder\r\n" +
                     "s.script=Apps/s.script,def,1.2,My#$stitle#$c#$p#$q,Line#$sone,Au,Co,S2048,1,CERT\r\n" +
-                    "[Updates\\Apps\\Tools]\r\nt.txt=Apps/Tools/t.txt,0,S3\r\n" +
+                    "[Updates\\Later]\r\nl.txt=l.txt,0,S1\r\n[Updates\\apps\\TOOLS]\r\nt.txt=Apps/Tools/t.txt,0,S3\r\n" +
                     "[Updates\\..\\Out]\r\nx.txt=x.txt,0,S1\r\n");
                 web.Put("q/updates.ini", "[Updates]\r\nx.txt=x.txt,0,S1\r\n");
                 string folder = WebServer.Folder(new[] { web.Host + "/p", web.Host + "/q" }, 2);
