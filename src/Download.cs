@@ -175,7 +175,7 @@ namespace WBDownload
                         if (Info.Title.Length > 0)
                             this.Project = Info.Title;
                         else
-                            this.Project = tn.Text;
+                            this.Project = tp.Text;
                         return;
 
                     default:
@@ -265,7 +265,7 @@ namespace WBDownload
                         if (Info.Title.Length > 0)
                             this.Project = Info.Title;
                         else
-                            this.Project = tn.Text;
+                            this.Project = tp.Text;
                         return path.ToString();
 
                     default:
@@ -479,13 +479,16 @@ namespace WBDownload
             // mode "exact" uses "all" behavior, but first cleans-out the destination folder(s)
             if (this.Mode == DownloadMode.Exact)
             {
-                if (this.SaveScriptState)
+                foreach (TreeNode tn in this.DownloadNodes ?? new List<TreeNode> { this.DownloadNode })
                 {
-                    this.PrepareNodeState(this.DownloadNode);
-                    this.SaveProjectState();
-                }
+                    if (this.SaveScriptState)
+                    {
+                        this.PrepareNodeState(tn);
+                        this.SaveProjectState();
+                    }
 
-                this.CleanRootFolders(this.DownloadNode);
+                    this.CleanRootFolders(tn);
+                }
                 this.Mode = DownloadMode.All;
                 this.SaveScriptState = false;
             }
@@ -519,7 +522,7 @@ namespace WBDownload
                         if (this.SaveScriptState)
                         {
                             TreeNode fileNode = this.FindScriptProject(tn);
-                            String parentPath = GetNodePath(fileNode.Parent);
+                            String parentPath = fileNode == null ? NodePath : GetNodePath(fileNode.Parent);
 
                             String[] dirs = { parentPath };
                             this.SaveState = new SaveScriptState.SaveScriptState(dirs);
@@ -590,13 +593,14 @@ namespace WBDownload
 
             // restore the .script state, if applicable
             this.RestoreProjectState();
+            e.Result = this.Failure;
         }
 
         protected void PrepareNodeState(TreeNode project)
         {
             TreeNode projectNode = this.FindProjectNode(project);
             projectNode = this.FindScriptProject(projectNode);
-            String parentPath = this.GetNodePath(projectNode.Parent);
+            String parentPath = this.GetNodePath(projectNode == null ? project : projectNode.Parent);
 
             String[] dirs = { parentPath };
             this.SaveState = new SaveScriptState.SaveScriptState(dirs);
@@ -618,7 +622,7 @@ namespace WBDownload
 
         public void SaveProjectState()
         {
-            StreamWriter sw = new StreamWriter(new MemoryStream());
+            StreamWriter sw = this.Writer ?? new StreamWriter(new MemoryStream());
             this.SaveState.SaveState(sw);            
             sw.Flush();            
             this.Writer = sw;
@@ -675,6 +679,8 @@ namespace WBDownload
             request.MaximumResponseHeadersLength = 4; 
             request.Credentials = CredentialCache.DefaultCredentials;
 
+            // a file left partly written is removed
+            FileStream fs = null;
             try
             {
                 using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
@@ -687,7 +693,7 @@ namespace WBDownload
 
                     Stream stream = response.GetResponseStream();
 
-                    FileStream fs = File.Create(LocalPath);
+                    fs = File.Create(LocalPath);
 
                     // Download in chunks
                     byte[] buffer = new byte[1024];
@@ -711,6 +717,15 @@ namespace WBDownload
                     fs.Close();
                     if (bytesRead > 0)
                         return false;
+                    fs = null;
+
+                    // a file that is not the one updates.ini lists is not kept
+                    if (fd.MD5.Length != 0 && string.Compare(fd.MD5, frmProjects.GetMD5(LocalPath), true) != 0)
+                    {
+                        File.Delete(LocalPath);
+                        this.Failure = "Download failed " + this.Project + ": " + FileName + " is not the file listed";
+                        return false;
+                    }
 
                     // update the nodes icon status to reflect that this file has been updated
                     this.Worker.ReportProgress((int)ProgressCode.UPDATE_NODE, ptn);
@@ -732,10 +747,17 @@ namespace WBDownload
             catch (WebException e)
             {
                 System.Diagnostics.Debug.WriteLine(e.Message);
+                this.Failure = "Download failed " + this.Project + ": " + FileName + ", " + e.Message;
             }
             catch (System.IO.IOException excep)
             {
                 System.Diagnostics.Debug.WriteLine(excep.Message);
+                this.Failure = "Download failed " + this.Project + ": " + FileName + ", " + excep.Message;
+            }
+            if (fs != null)
+            {
+                fs.Close();
+                File.Delete(LocalPath);
             }
             return false;
         }
@@ -807,6 +829,13 @@ namespace WBDownload
         }
 
         protected StreamWriter Writer
+        {
+            get;
+            set;
+        }
+
+        // the last file that failed, shown when the download ends
+        private String Failure
         {
             get;
             set;

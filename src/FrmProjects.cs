@@ -1034,6 +1034,8 @@ namespace WBDownload
                 MessageBox.Show(e.Error.Message);
                 return;
             }
+            if (!e.Cancelled && e.Result != null)
+                this.lblStatus.Text = (string)e.Result;
             if (!e.Cancelled)
                 return;
             this.lblStatus.Text = "Cancelled";

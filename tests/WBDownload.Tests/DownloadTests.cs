@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -91,6 +92,34 @@ namespace WBDownload.Tests
                     Assert.Equal(new[] { "b.script", "keep.link", "new.script", "same.script" },
                         Directory.GetFiles(apps).Select(Path.GetFileName).OrderBy(n => n));
                     Assert.False(Directory.Exists(Path.Combine(apps, "Old")));
+
+                    File.WriteAllText(Path.Combine(apps, "stale.txt"), "stale");
+                    project.Checked = true;
+                    new Download(Ui.Tree(form).Nodes, Download.DownloadMode.Exact, Download.LevelType.Project)
+                        .Start(new BackgroundWorker { WorkerReportsProgress = true }, new DoWorkEventArgs(null));
+                    Assert.False(File.Exists(Path.Combine(apps, "stale.txt")));
+                    Assert.Equal("a", File.ReadAllText(Path.Combine(folder, "Projects", "a.txt")));
+                }
+            }
+        }
+
+        [Fact]
+        public void AMissingOrAlteredFileIsReportedAndNotKept()
+        {
+            using (WebServer web = new WebServer())
+            {
+                string p = web.Project("p", "P", "a.txt", "a", "b.txt", "b");
+                File.Delete(Path.Combine(web.Root, "p", "a.txt"));
+                web.Put("p/b.txt", "altered");
+                string folder = WebServer.Folder(new[] { p }, 1);
+
+                using (frmProjects form = Ui.Start(folder))
+                {
+                    Ui.Menu(form, "downloadToolStripMenuItem_Click", Ui.Node(form, p + "(P)", "a.txt"));
+                    Assert.StartsWith("Download failed P: a.txt, ", Ui.Status(form));
+                    Ui.Menu(form, "downloadToolStripMenuItem_Click", Ui.Node(form, p + "(P)", "b.txt"));
+                    Assert.Equal("Download failed P: b.txt is not the file listed", Ui.Status(form));
+                    Assert.False(File.Exists(Path.Combine(folder, "Projects", "b.txt")));
                 }
             }
         }

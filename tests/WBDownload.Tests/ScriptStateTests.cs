@@ -33,5 +33,37 @@ namespace WBDownload.Tests
                 }
             }
         }
+
+        [Fact]
+        public void PreserveScriptStateWithoutScriptProjectThroughDownloadUpdatedAndTheDownloadButton()
+        {
+            using (WebServer web = new WebServer())
+            {
+                string p = web.Project("p", "P", "s.script", "[Main]\r\nTitle=New\r\nVersion=2.0\r\nSelected=True\r\n");
+                string folder = WebServer.Folder(new[] { p }, 1);
+                string script = Path.Combine(folder, "Projects", "s.script");
+                Directory.CreateDirectory(Path.GetDirectoryName(script));
+                File.WriteAllText(script, "[Main]\r\nTitle=Old\r\nVersion=1.0\r\nSelected=False\r\n");
+                string kept = "[Main]\r\nTitle=New\r\nVersion=2.0\r\nSelected=False\r\n";
+
+                using (frmProjects form = Ui.Start(folder))
+                {
+                    Ui.Find<CheckBox>(form, "chkPreserveState").Checked = true;
+                    using (Ui.Answer())
+                        Ui.Menu(form, "downloadUpdatedToolStripMenuItem_Click", Ui.Tree(form).Nodes[0]);
+                    Assert.Equal(kept, File.ReadAllText(script));
+
+                    File.WriteAllText(script, "[Main]\r\nTitle=Old\r\nVersion=1.0\r\nSelected=False\r\n");
+                    Ui.Node(form, p + "(P)", "s.script").Checked = true;
+                    Ui.Tree(form).Nodes[0].Checked = true;
+                    using (Ui.Answer())
+                    {
+                        Ui.Find<Button>(form, "btnDownload").PerformClick();
+                        Ui.WaitIdle(form);
+                    }
+                    Assert.Equal(kept, File.ReadAllText(script));
+                }
+            }
+        }
     }
 }
