@@ -196,20 +196,23 @@ namespace WBDownload
                 using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
                 {
                     Stream ResponseStream = response.GetResponseStream();
-                    FileStream fileStream = System.IO.File.Create("WinBuilder.ini");
-                    byte[] bytes = new byte[1024];
-                    int size = ResponseStream.Read(bytes, 0, (int)bytes.Length);
-                    while (size > 0)
+                    using (FileStream fileStream = System.IO.File.Create("WinBuilder.ini"))
                     {
-                        fileStream.Write(bytes, 0, size);
-                        size = ResponseStream.Read(bytes, 0, (int)bytes.Length);
+                        byte[] bytes = new byte[1024];
+                        int size = ResponseStream.Read(bytes, 0, (int)bytes.Length);
+                        while (size > 0)
+                        {
+                            fileStream.Write(bytes, 0, size);
+                            size = ResponseStream.Read(bytes, 0, (int)bytes.Length);
+                        }
+                        response.Close();
+                        ResponseStream.Close();
+                        fileStream.Close();
                     }
-                    response.Close();
-                    ResponseStream.Close();
-                    fileStream.Close();
                 }
             }
-            catch (WebException) { }
+            // handed on: WinbuilderIniDownloaded reports it
+            catch (WebException) { throw; }
         }
 
         public void InitWeb(object sender, DoWorkEventArgs e)
@@ -239,6 +242,7 @@ namespace WBDownload
                 Close();
                 return;
             }
+            DetectCertify();
             LoadProjects("WinBuilder.ini");
         }
 

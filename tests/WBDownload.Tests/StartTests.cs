@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Net;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -33,24 +34,50 @@ namespace WBDownload.Tests
             }
         }
 
+        /// <summary>
+        /// Hands the catalog's fixed address on to the test's own server.
+        /// </summary>
+        private sealed class Catalog : IWebRequestCreate
+        {
+            public static string Url;
+
+            public WebRequest Create(Uri uri)
+            {
+                return WebRequest.CreateDefault(new Uri(Catalog.Url));
+            }
+        }
+
         [Fact]
-        public void FirstStartWithoutIniReadsTheWinBuilderIniItsDownloadLeaves()
+        public void FirstStartWithoutIniDownloadsWinBuilderIniOrReportsTheFailure()
         {
             using (WebServer web = new WebServer())
             {
                 string a = web.Project("a", "Alpha", "new.txt", "new");
                 string b = web.Project("b", "Beta", "b.txt", "b");
+                web.Put("catalog/winbuilder.ini", File.ReadAllText(Path.Combine(WebServer.Folder(new[] { a, b }, 1), "WinBuilder.ini")));
+                WebRequest.RegisterPrefix("https://wb.catalog-files.example/", new Catalog());
                 SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+
+                Catalog.Url = "http://" + web.Host + "/catalog/winbuilder.ini";
                 Environment.CurrentDirectory = WebServer.TempFolder();
                 using (frmProjects form = new frmProjects())
                 {
-                    // The catalog can't be reached here: the file is put where its download leaves it.
-                    File.Copy(Path.Combine(WebServer.Folder(new[] { a, b }, 1), "WinBuilder.ini"), "WinBuilder.ini");
                     form.Show();
                     using (Ui.Answer())
                         Ui.WaitIdle(form);
                     Assert.Equal(new[] { a + "(Alpha)", b }, new[] { Ui.Tree(form).Nodes[0].Text, Ui.Tree(form).Nodes[1].Text });
                     Assert.Equal("new.txt", Ui.Tree(form).Nodes[0].Nodes[0].Text);
+                }
+
+                Catalog.Url = "http://" + web.Host + "/catalog/missing.ini";
+                Environment.CurrentDirectory = WebServer.TempFolder();
+                using (frmProjects form = new frmProjects())
+                using (System.Windows.Forms.Timer answer = Ui.Answer())
+                {
+                    form.Show();
+                    Ui.Pump(() => form.IsDisposed);
+                    Assert.False(answer.Enabled);
+                    Assert.True(form.IsDisposed);
                 }
             }
         }
