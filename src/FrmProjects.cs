@@ -665,7 +665,8 @@ namespace WBDownload
 
         public static void GetChecked(TreeNode tn, string FullName, Download.CompareType VersionCompare)
         {
-            UpdatesFile uf = tn.Tag as UpdatesFile;
+            // a link is compared by the file it links to
+            UpdatesFile uf = tn.Tag as UpdatesFile ?? PortableSettingsProvider.FindSourceNode(tn).Tag as UpdatesFile;
             if (uf.DownLoadLevel > (int)DownloadLevel)
                 return;
             switch (VersionCompare)
@@ -833,7 +834,7 @@ namespace WBDownload
             }
             else
             {
-                GetChecked(source, f.FullName, CompareType);
+                GetChecked(target, f.FullName, CompareType);
             }
         }
 

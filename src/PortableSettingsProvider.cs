@@ -528,10 +528,10 @@ namespace WBDownload
             string LinkPath = er.Attributes["name"].Value.ToLower() + "\\";
             if (SourcePath.StartsWith(LinkPath))
             {
-               // Excluding exactly the linked folder, when it has no file selections or
-               // exclusions, removes the link itself. Each parent element left empty is then
-               // pruned, up to the Links element.
-               if (SourcePath.Length == LinkPath.Length && er.ChildNodes.Count == 0 && NodeType == NodeTypes.Folder)
+               // Excluding exactly the linked folder removes the link itself, with its file
+               // selections and exclusions. Each parent element left empty is then pruned, up to
+               // the Links element.
+               if (SourcePath.Length == LinkPath.Length && NodeType == NodeTypes.Folder)
                {
                   SourceElement.RemoveChild(er);
                   if (SourceElement.ChildNodes.Count == 0)
@@ -693,8 +693,8 @@ namespace WBDownload
       }
 
       /// <summary>
-      /// Returns true if at least one stored folder was applied to the tree. Stored paths whose
-      /// first segment is not found are skipped.
+      /// Returns true if at least one stored folder was applied to the tree. Stored paths that
+      /// are not found in full are skipped.
       /// </summary>
       public bool GetWebsiteFolders(TreeNode website, bool IsRoaming)
       {
@@ -713,7 +713,7 @@ namespace WBDownload
                {
                   string folderName = folder.GetAttribute("name");
                   TreeNode project = FindNodeByPath(website, folderName);
-                  if (project != null)
+                  if (project != null && string.Compare(frmProjects.GetNodeRelativePath(project), folderName, true) == 0)
                   {
                      (project.Tag as UpdatesFolder).LocalFolder = folder.GetAttribute("folder");
                      LoadedAll = true;

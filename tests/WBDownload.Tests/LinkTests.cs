@@ -108,5 +108,50 @@ namespace WBDownload.Tests
                 }
             }
         }
+
+        [Fact]
+        public void ALinkedFileWhoseLocalCopyDiffersIsCheckedAndNotItsSource()
+        {
+            using (WebServer web = new WebServer())
+            {
+                string a = web.Project("a", "A", "Lib/f.txt", "f") + "(A)";
+                string b = web.Project("b", "B", "Docs/d.txt", "d") + "(B)";
+                string folder = WebServer.Folder(new[] { a.Replace("(A)", ""), b.Replace("(B)", "") }, 2);
+                Directory.CreateDirectory(Path.Combine(folder, "Projects", "Lib"));
+                Directory.CreateDirectory(Path.Combine(folder, "Projects", "Docs"));
+                File.WriteAllText(Path.Combine(folder, "Projects", "Lib", "f.txt"), "f");
+                File.WriteAllText(Path.Combine(folder, "Projects", "Docs", "f.txt"), "old");
+                using (frmProjects form = Ui.Start(folder))
+                {
+                    Ui.Menu(form, "setAsSourceToolStripMenuItem_Click", Ui.Node(form, a, "Lib", "f.txt"));
+                    Ui.Menu(form, "linkSourceToolStripMenuItem_Click", Ui.Node(form, b, "Docs"));
+                    Assert.True(Ui.Node(form, b, "Docs", "f.txt").Checked);
+                    Assert.False(Ui.Node(form, a, "Lib", "f.txt").Checked);
+                }
+            }
+        }
+
+        [Fact]
+        public void DeletingExactlyTheLinkedFolderOfALinkWithExclusionsDropsThatLink()
+        {
+            using (WebServer web = new WebServer())
+            {
+                string a = web.Project("a", "A", "Apps/a.txt", "a", "Apps/Sub/s.txt", "s", "Apps/Sub/t.txt", "t") + "(A)";
+                string b = web.Project("b", "B", "Docs/Sub/x.txt", "x") + "(B)";
+                string folder = WebServer.Folder(new[] { a.Replace("(A)", ""), b.Replace("(B)", "") }, 2);
+                using (frmProjects form = Ui.Start(folder))
+                {
+                    Ui.Menu(form, "setAsSourceToolStripMenuItem_Click", Ui.Node(form, a, "Apps", "Sub"));
+                    Ui.Menu(form, "linkSourceToolStripMenuItem_Click", Ui.Node(form, b, "Docs", "Sub"));
+                    Ui.Menu(form, "deleteFolderToolStripMenuItem_Click", Ui.Node(form, b, "Docs", "Sub", "s.txt"));
+                    Ui.Menu(form, "setAsSourceToolStripMenuItem_Click", Ui.Node(form, a, "Apps"));
+                    Ui.Menu(form, "linkSourceToolStripMenuItem_Click", Ui.Node(form, b, "Docs"));
+                    Ui.Menu(form, "deleteFolderToolStripMenuItem_Click", Ui.Node(form, b, "Docs", "Sub"));
+                    Assert.Equal("a.txt@", Tree(Ui.Node(form, b, "Docs")));
+                }
+                using (frmProjects form = Ui.Start(folder))
+                    Assert.Equal("Sub(x.txt) a.txt@", Tree(Ui.Node(form, b, "Docs")));
+            }
+        }
     }
 }
