@@ -277,37 +277,40 @@ namespace WBDownload
         ftpRequest.EnableSsl    = UseSSL;
         ftpRequest.Credentials  = FtpCache;
 
-        Stream ftpStream = ftpRequest.GetRequestStream();
-        byte[] buffer = new byte[1024];
-        int total = 0;
-        int bytes = 0;
-
-        FileStream source = File.OpenRead(fi.FullName);
-        do
+        using (Stream ftpStream = ftpRequest.GetRequestStream())
+        using (FileStream source = File.OpenRead(fi.FullName))
         {
-          bytes = source.Read(buffer, 0, buffer.Length);
-          ftpStream.Write(buffer, 0, bytes);
+          byte[] buffer = new byte[1024];
+          int total = 0;
+          int bytes = 0;
 
-          TransferredSize += bytes;
-          Worker.ReportProgress(1, this);
-          total += bytes;
+          do
+          {
+            bytes = source.Read(buffer, 0, buffer.Length);
+            ftpStream.Write(buffer, 0, bytes);
 
-        } while (bytes != 0);
+            TransferredSize += bytes;
+            Worker.ReportProgress(1, this);
+            total += bytes;
 
-        ftpStream.Close();
+          } while (bytes != 0);
+
+          ftpStream.Close();
+        }
         ((FtpWebResponse)ftpRequest.GetResponse()).Close();
       }
+      // handed on, so that the upload ends with the error shown
       catch (WebException ex)
       {
         Trace.WriteLine(ex.ToString());
 
-        return;
+        throw;
       }
       catch (IOException ex)
       {
         Trace.WriteLine(ex.ToString());
 
-        return;
+        throw;
       }
     }
     private void UploadFolder(string LocalPath, TreeNode pn)

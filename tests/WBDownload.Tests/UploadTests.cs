@@ -76,8 +76,18 @@ namespace WBDownload.Tests
                     Assert.Equal(300000, new FileInfo(Path.Combine(root, "pub", "demo", "Apps", "Tools", "t.txt")).Length);
                     Assert.False(File.Exists(Path.Combine(root, "pub", "demo", "readme.txt")));
 
+                    // the server refuses a file where a folder of that name is: the upload says so
+                    Directory.CreateDirectory(Path.Combine(root, "pub", "demo", "readme.txt"));
+                    using (System.Windows.Forms.Timer answer = Ui.Answer())
+                    {
+                        Ui.Menu(form, "uploadFileToolStripMenuItem_Click", Ui.Node(form, project.Text, "readme.txt"));
+                        Assert.False(answer.Enabled);
+                    }
+                    Directory.Delete(Path.Combine(root, "pub", "demo", "readme.txt"));
+
                     Ui.Menu(form, "uploadFileToolStripMenuItem_Click", Ui.Node(form, project.Text, "readme.txt"));
                     Assert.Equal("readme", File.ReadAllText(Path.Combine(root, "pub", "demo", "readme.txt")));
+                    File.Open(Path.Combine(projects, "readme.txt"), FileMode.Open, FileAccess.ReadWrite, FileShare.None).Close();
                 }
             }
             finally
