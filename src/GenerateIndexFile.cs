@@ -35,7 +35,7 @@ namespace WBDownload
 
     const string header = @"<!DOCTYPE html PUBLIC ""-//W3C//DTD HTML 4.01 Transitional//EN"">
 <html><head>
-<meta content=""text/html; charset=ISO-8859-1"" http-equiv=""content-type"">
+<meta content=""text/html; charset=UTF-8"" http-equiv=""content-type"">
 <title>%1</title>
 <meta content=""WBDownload 1.0.0"" name=""author"">
 <meta content=""This page contains an index of files available for WinBuilder download"" name=""description"">
