@@ -252,7 +252,7 @@ namespace WBDownload
                 folder.Tag = new UpdatesFolder();
 
                 // Index 2 is the folder icon, 3 a short-form file and 4 a file with full details.
-                folder.ImageIndex = 2;                      // folder
+                folder.ImageIndex = (int)NodeTypes.Folder;                      // folder
                 folder.SelectedImageIndex = folder.ImageIndex;
                 folder.ContextMenuStrip = ctxFolder;
 
@@ -319,7 +319,7 @@ namespace WBDownload
                 }
                 else
                 {
-                    file.ImageIndex = 3;           // application for unknown
+                    file.ImageIndex = (int)NodeTypes.File;           // application for unknown
                     // path,MD5,size
 
                     tagf.FileSize = Convert.ToInt64(tag[2].Substring(1));    // trim the 'S'

@@ -1014,12 +1014,12 @@ namespace WBDownload
 
         private void bwDownload_ProgressChanged(object sender, ProgressChangedEventArgs e)
         {
-            if (e.ProgressPercentage == 0)
+            if (e.ProgressPercentage == (int)ProgressCode.UPDATE_STATUS)
             {
                 this.lblStatus.Text = (string)e.UserState;
                 return;
             }
-            if (e.ProgressPercentage == 2)
+            if (e.ProgressPercentage == (int)ProgressCode.UPDATE_NODE)
             {
                 ((TreeNode)e.UserState).Checked = false;
                 return;
@@ -1053,7 +1053,7 @@ namespace WBDownload
 
         private void bwUpload_ProgressChanged(object sender, ProgressChangedEventArgs e)
         {
-            if (e.ProgressPercentage == 0)
+            if (e.ProgressPercentage == (int)ProgressCode.UPDATE_STATUS)
             {
                 this.lblStatus.Text = (string)e.UserState;
                 return;

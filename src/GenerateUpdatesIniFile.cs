@@ -358,7 +358,7 @@ namespace WBDownload
           }
           else
           { // it's a simple file
-            tn.ImageIndex = 3;
+            tn.ImageIndex = (int)NodeTypes.File;
           }
           tn.SelectedImageIndex = tn.ImageIndex;
           tn.ContextMenuStrip = FileMenu;
@@ -374,7 +374,7 @@ namespace WBDownload
           tn.Name = di2.Name.ToLower();
           var uf = new UpdatesFolder();
           tn.Tag = uf;
-          tn.ImageIndex = 2;
+          tn.ImageIndex = (int)NodeTypes.Folder;
           tn.SelectedImageIndex = tn.ImageIndex;
           tn.ContextMenuStrip = FolderMenu;
           cnode.Nodes.Add(tn);
@@ -426,7 +426,7 @@ namespace WBDownload
             tn.Name = str.ToLower();
             var uf = new UpdatesFolder();
             tn.Tag = uf;
-            tn.ImageIndex = 2;
+            tn.ImageIndex = (int)NodeTypes.Folder;
             tn.SelectedImageIndex = tn.ImageIndex;
             tn.ContextMenuStrip = ctxFolder;
             treenextnode.Nodes.Add(tn);
@@ -475,7 +475,7 @@ namespace WBDownload
         }
         else
         { // it's a simple file
-          tn.ImageIndex = 3;
+          tn.ImageIndex = (int)NodeTypes.File;
         }
         tn.SelectedImageIndex = tn.ImageIndex;
         tn.ContextMenuStrip = ctxFile;

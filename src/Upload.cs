@@ -192,7 +192,7 @@ namespace WBDownload
           folders.Add(folder);
           folders = folder.Folders;
           newFolderCreated = true;
-          Worker.ReportProgress(0,"Creating " + filepath);
+          Worker.ReportProgress((int)ProgressCode.UPDATE_STATUS,"Creating " + filepath);
 
           if (IfDirExist(filepath) == false)
           {
@@ -218,7 +218,7 @@ namespace WBDownload
     private void StartFile(BackgroundWorker bw, DoWorkEventArgs e)
     {
       Worker = bw;
-      bw.ReportProgress(0, "Uploading " + ServerFile);
+      bw.ReportProgress((int)ProgressCode.UPDATE_STATUS, "Uploading " + ServerFile);
       MakeRemotePath(RootFolders, URL);
       using (WebClient client = new WebClient())
       {
@@ -267,7 +267,7 @@ namespace WBDownload
       if (uFile.FileSize != fi.Length)
         Trace.WriteLine("Unexpected length - " + url);
 
-      Worker.ReportProgress(0, "Uploading " + tn.Text);
+      Worker.ReportProgress((int)ProgressCode.UPDATE_STATUS, "Uploading " + tn.Text);
       try
       {
         //Create an ftp request with our file
@@ -290,7 +290,7 @@ namespace WBDownload
             ftpStream.Write(buffer, 0, bytes);
 
             TransferredSize += bytes;
-            Worker.ReportProgress(1, this);
+            Worker.ReportProgress((int)ProgressCode.UPDATE_PROGRESS, this);
             total += bytes;
 
           } while (bytes != 0);
