@@ -223,7 +223,7 @@ namespace WBDownload
             INodeType set = (tn.Tag as INodeType);
             if (set.NodeType == NodeTypes.Root)
             {
-                UpdatesInfo Info = (UpdatesInfo)(INodeType)set;
+                UpdatesInfo Info = (UpdatesInfo)set;
                 this.ProjectURL = Info.URL;
 
                 if (Info.Title.Length > 0)
@@ -231,7 +231,7 @@ namespace WBDownload
                 else
                     this.Project = tn.Text;
 
-                return path.ToString(); ;
+                return path.ToString();
             }
 
 
@@ -440,7 +440,6 @@ namespace WBDownload
                     break;
 
                 case NodeTypes.File:
-                    UpdatesFile fileUpdate = (UpdatesFile)tn.Tag;
                     if (tn.Text.Equals("script.project", StringComparison.OrdinalIgnoreCase))
                         return tn;
                     break;

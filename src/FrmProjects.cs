@@ -199,11 +199,11 @@ namespace WBDownload
                     using (FileStream fileStream = System.IO.File.Create("WinBuilder.ini"))
                     {
                         byte[] bytes = new byte[1024];
-                        int size = ResponseStream.Read(bytes, 0, (int)bytes.Length);
+                        int size = ResponseStream.Read(bytes, 0, bytes.Length);
                         while (size > 0)
                         {
                             fileStream.Write(bytes, 0, size);
-                            size = ResponseStream.Read(bytes, 0, (int)bytes.Length);
+                            size = ResponseStream.Read(bytes, 0, bytes.Length);
                         }
                         response.Close();
                         ResponseStream.Close();
@@ -261,7 +261,6 @@ namespace WBDownload
             const string EscapePrefix = "#$";
             int startpos = 0;
             StringBuilder sb = new StringBuilder();
-            sb.Length = 0;
             for (; ; )
             {
                 int pos = line.IndexOf(EscapePrefix, startpos);
@@ -753,8 +752,7 @@ namespace WBDownload
                     continue;
                 foreach (PortableSettingsProvider.TargetFolder tf in ui.Links)
                 {
-                    TreeNode fn = null;
-                    fn = PortableSettingsProvider.FindNodeByPath(tn, tf.Folder);
+                    TreeNode fn = PortableSettingsProvider.FindNodeByPath(tn, tf.Folder);
                     if (fn == null)
                         continue;
                     foreach (PortableSettingsProvider.SourceLink ss in tf.SourceProjects)
@@ -1306,7 +1304,7 @@ namespace WBDownload
                 {
                     foreach (PortableSettingsProvider.SourceLink ss in tf.SourceProjects)
                     {
-                        if (ss.Website != null && ss.Website.GetHashCode() == this.SelectedNode.GetHashCode())
+                        if (ss.Website == this.SelectedNode)
                         {
                             updated.Add(tn);
                         }

@@ -33,10 +33,6 @@ namespace WBDownload
          return Properties.Settings.Default.Providers["WBDownload"] as PortableSettingsProvider;
       }
 
-      static PortableSettingsProvider()
-      {
-      }
-
       /// <summary>
       /// Used for storing and retrieving ftp properties
       /// </summary>
@@ -249,7 +245,6 @@ namespace WBDownload
          List<TargetFolder> links = null;
          UpdatesInfo info = website.Tag as UpdatesInfo;
          TreeView tv = website.TreeView;
-         XmlElement RootNode = SettingsXML.SelectSingleNode(RootName(IsRoaming)) as XmlElement;
          XmlElement LinksNode = SettingsXML.SelectSingleNode(RootName(IsRoaming) + "/" + LINKS_NODE) as XmlElement;
          if (LinksNode == null)
             return;
@@ -338,7 +333,6 @@ namespace WBDownload
          }
 
          XmlElement targetElement = null;
-         object o = TargetNode.Tag;
          string TargetNodePath = frmProjects.GetNodeRelativePath(TargetNode);
 
          foreach (XmlElement element in Project.ChildNodes)
@@ -699,8 +693,6 @@ namespace WBDownload
       public bool GetWebsiteFolders(TreeNode website, bool IsRoaming)
       {
          UpdatesInfo info = website.Tag as UpdatesInfo;
-         TreeView tv = website.TreeView;
-         XmlElement RootNode = SettingsXML.SelectSingleNode(RootName(IsRoaming)) as XmlElement;
          XmlElement FoldersNode = SettingsXML.SelectSingleNode(RootName(IsRoaming) + "/" + FOLDERS_NODE) as XmlElement;
          if (FoldersNode == null)
             return false;
@@ -834,19 +826,13 @@ namespace WBDownload
                }
                catch (Exception ex)
                {
-                  XmlDeclaration xmldecl;
-
                   // The fresh document has only a declaration and an empty Settings root; the
                   // per-machine element is added below.
-                  xmldecl = m_SettingsXML.CreateXmlDeclaration("1.0", "utf-8", string.Empty);
+                  XmlDeclaration xmldecl = m_SettingsXML.CreateXmlDeclaration("1.0", "utf-8", string.Empty);
                   m_SettingsXML.AppendChild(xmldecl);
-                  XmlNode node = null;
-                  node = m_SettingsXML.CreateNode(XmlNodeType.Element, SETTINGSROOT, "");
+                  XmlNode node = m_SettingsXML.CreateNode(XmlNodeType.Element, SETTINGSROOT, "");
                   m_SettingsXML.AppendChild(node);
 
-               }
-               finally
-               {
                }
                // FTP, link and folder edits need this machine's element before any save.
                if (m_SettingsXML.SelectSingleNode(RootName(false)) == null)

@@ -281,7 +281,6 @@ namespace WBDownload
         using (FileStream source = File.OpenRead(fi.FullName))
         {
           byte[] buffer = new byte[1024];
-          int total = 0;
           int bytes = 0;
 
           do
@@ -291,7 +290,6 @@ namespace WBDownload
 
             TransferredSize += bytes;
             Worker.ReportProgress((int)ProgressCode.UPDATE_PROGRESS, this);
-            total += bytes;
 
           } while (bytes != 0);
 
