@@ -160,8 +160,8 @@ namespace WBDownload
             // every report twice.
             Worker.ProgressChanged += new ProgressChangedEventHandler(ProgressChanged);
 
-            foreach (TreeNode projects in Projects)
-                GetUpdatesDotIni(projects);
+            foreach (TreeNode project in Projects)
+                GetUpdatesDotIni(project);
             e.Result = Message;
         }
 
@@ -375,9 +375,9 @@ namespace WBDownload
         {
             if (e.ProgressPercentage == 0)
             {
-                TreeNode projectlist = e.UserState as TreeNode;
+                TreeNode projectNode = e.UserState as TreeNode;
 
-                string url = projectlist.FullPath;
+                string url = projectNode.FullPath;
                 // Unlike GetUpdatesDotIni this also cuts at '/', so the status shows only the host
                 // part of the path.
                 int index = url.IndexOfAny(new[] { '(', '/' });
@@ -385,10 +385,10 @@ namespace WBDownload
                     url = url.Substring(0, index);
 
                 lblStatus.Text = "Processing " + url;   // display it on the screen
-                projectlist.TreeView.SelectedNode = projectlist;     // show the project being selected
+                projectNode.TreeView.SelectedNode = projectNode;     // show the project being selected
                 // Children are cleared when the project starts, so a project whose updates.ini
                 // fails or lacks [info] ends up with an empty subtree.
-                projectlist.Nodes.Clear();
+                projectNode.Nodes.Clear();
             }
             else if (e.ProgressPercentage == 1)
             {

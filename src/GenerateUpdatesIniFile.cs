@@ -413,13 +413,13 @@ namespace WBDownload
       }
 
       // check for subfolders
-      string[] yetAnotherTreeNode = fileName.Split('\\');
-      if (yetAnotherTreeNode.Length > 1)
+      string[] pathParts = fileName.Split('\\');
+      if (pathParts.Length > 1)
       {
         var treenextnode = cnode;
-        for (int i = 0; i < yetAnotherTreeNode.Length - 1; i++)
+        for (int i = 0; i < pathParts.Length - 1; i++)
         {
-          string str = yetAnotherTreeNode[i];
+          string str = pathParts[i];
           if (!treenextnode.Nodes.ContainsKey(str.ToLower()))
           {
             var tn = new TreeNode(str);
@@ -434,7 +434,7 @@ namespace WBDownload
           treenextnode = treenextnode.Nodes[str.ToLower()];
           // Reassigned on every pass to the same last segment. The loop must run at least once,
           // which the Length > 1 check guarantees.
-          fileName = yetAnotherTreeNode[yetAnotherTreeNode.Length - 1];
+          fileName = pathParts[pathParts.Length - 1];
         }
         // The file lies in the last folder: its size, MD5 and web Path are taken from there.
         cnode = treenextnode;
@@ -486,8 +486,8 @@ namespace WBDownload
     public void UpdateCertification(TreeNode Node)
     {
       UpdatesFile current = Node.Tag as UpdatesFile;
-      string appICI = frmProjects.GetNodePath(Node);
-      FileVersion.Path = appICI;
+      string nodePath = frmProjects.GetNodePath(Node);
+      FileVersion.Path = nodePath;
 
       // Falls back from Certification to Certification83 and then to Certification81, taking the
       // first non-empty value.

@@ -18,7 +18,7 @@ namespace WBDownload
    /// </summary>
    public class PortableSettingsProvider : SettingsProvider
    {
-      private const string DOWNLOAD_NODE = "ftp";
+      private const string FTP_NODE = "ftp";
       private const string LINKS_NODE = "Links";
       private const string EXCLUDES_NODE = "Excludes";
       private const string EXCLUDE_FILE_NODE = "File";
@@ -187,17 +187,17 @@ namespace WBDownload
       public PortableSettingsProvider.FtpElement GetFTPProperties(string Website, bool IsRoaming)
       {
          XmlElement RootNode = SettingsXML.SelectSingleNode(RootName(IsRoaming)) as XmlElement;
-         XmlElement DownloadNode = SettingsXML.SelectSingleNode(RootName(IsRoaming) + "/" + DOWNLOAD_NODE) as XmlElement;
-         if (DownloadNode == null)
+         XmlElement FtpNode = SettingsXML.SelectSingleNode(RootName(IsRoaming) + "/" + FTP_NODE) as XmlElement;
+         if (FtpNode == null)
          {
-            DownloadNode = SettingsXML.CreateElement(DOWNLOAD_NODE);
-            RootNode.AppendChild(DownloadNode);
+            FtpNode = SettingsXML.CreateElement(FTP_NODE);
+            RootNode.AppendChild(FtpNode);
          }
-         XmlElement WebsiteNode = DownloadNode.SelectSingleNode(Website) as XmlElement;
+         XmlElement WebsiteNode = FtpNode.SelectSingleNode(Website) as XmlElement;
          if (WebsiteNode == null)
          {
             WebsiteNode = SettingsXML.CreateElement(Website);
-            DownloadNode.AppendChild(WebsiteNode);
+            FtpNode.AppendChild(WebsiteNode);
             WebsiteNode.Attributes.Append(SettingsXML.CreateAttribute("website"));
             WebsiteNode.Attributes.Append(SettingsXML.CreateAttribute("username"));
             WebsiteNode.Attributes.Append(SettingsXML.CreateAttribute("path"));
@@ -211,10 +211,10 @@ namespace WBDownload
       /// </summary>
       public bool AreFtpPropertiesSet(string Website, bool IsRoaming)
       {
-         XmlElement DownloadNode = SettingsXML.SelectSingleNode(RootName(IsRoaming) + "/" + DOWNLOAD_NODE) as XmlElement;
-         if (DownloadNode == null)
+         XmlElement FtpNode = SettingsXML.SelectSingleNode(RootName(IsRoaming) + "/" + FTP_NODE) as XmlElement;
+         if (FtpNode == null)
             return false;
-         XmlElement WebsiteNode = DownloadNode.SelectSingleNode(Website) as XmlElement;
+         XmlElement WebsiteNode = FtpNode.SelectSingleNode(Website) as XmlElement;
          if (WebsiteNode == null)
             return false;
          return true;
@@ -559,18 +559,18 @@ namespace WBDownload
             Excludes = SettingsXML.CreateElement(EXCLUDES_NODE);
             SourceLink.AppendChild(Excludes);
          }
-         XmlElement attr;
+         XmlElement ExcludeElement;
          if (NodeType == NodeTypes.File)
-            attr = SettingsXML.CreateElement(SOURCE_FILE_NODE);
+            ExcludeElement = SettingsXML.CreateElement(SOURCE_FILE_NODE);
          else
-            attr = SettingsXML.CreateElement(EXCLUDE_FOLDER_NODE);
-         attr.Attributes.Append(SettingsXML.CreateAttribute("name"));
+            ExcludeElement = SettingsXML.CreateElement(EXCLUDE_FOLDER_NODE);
+         ExcludeElement.Attributes.Append(SettingsXML.CreateAttribute("name"));
          // The exclusion is stored relative to the link folder. For link "Docs" and source
          // "Docs\Old\a.txt", it skips 4 + 1 characters and stores "Old\a.txt"; for the project root
          // (an empty name) nothing is skipped.
          int LinkLen = SourceLink.Attributes["name"].Value.Length;
-         attr.Attributes["name"].Value = frmProjects.GetNodeRelativePath(Source).Substring(LinkLen == 0 ? 0 : LinkLen + 1);
-         Excludes.AppendChild(attr);
+         ExcludeElement.Attributes["name"].Value = frmProjects.GetNodeRelativePath(Source).Substring(LinkLen == 0 ? 0 : LinkLen + 1);
+         Excludes.AppendChild(ExcludeElement);
       }
 
       /// <summary>
